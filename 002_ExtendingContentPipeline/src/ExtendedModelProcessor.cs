@@ -9,6 +9,7 @@ namespace ExtendingContentPipeline
     /// Extends the standard model processor so imported scenes are uniformly shrunk before normal
     /// processing.
     /// </summary>
+    [ContentProcessor]
     public class ExtendedModelProcessor : ModelProcessor
     {
         public override ModelContent Process(NodeContent input, ContentProcessorContext context)
