@@ -52,9 +52,9 @@ namespace GhostArena3D
             // the file.
             doc.XmlResolver = null;
 
-            if (File.Exists(StorageContainer.TitleLocation + "\\DifficultySettings.xml"))
+            if (File.Exists(Path.Combine(StorageContainer.TitleLocation, "DifficultySettings.xml")))
             {
-                doc.Load(StorageContainer.TitleLocation + "\\DifficultySettings.xml");
+                doc.Load(Path.Combine(StorageContainer.TitleLocation, "DifficultySettings.xml"));
 
                 // The layout is positional: the root's first child holds the starting level index
                 // and its second child holds one element per level.

@@ -800,17 +800,11 @@ namespace GhostArena3D
         {
             // Spritebatch default sets up our Renderstate to a non-default settings, so we need to reset
             // the Renderstate to our default 3D settings or the spritemapping is all broken from the 3D world.
-            ScreenManager.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.GraphicsDevice.RenderState.AlphaTestEnable = false;
+            ScreenManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.GraphicsDevice.BlendState = BlendState.Opaque;
 
             // Set default shader state for sampler 0.
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressW = TextureAddressMode.Wrap;
-            ScreenManager.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Anisotropic;
-            ScreenManager.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Anisotropic;
-            ScreenManager.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Linear;
+            ScreenManager.GraphicsDevice.SamplerStates[0] = SamplerState.AnisotropicWrap;
 
             // Set up game environment render loop.
             gameWorld.CopyAbsoluteBoneTransformsTo(gameWorldTransforms);
@@ -862,7 +856,7 @@ namespace GhostArena3D
         public void DrawHUD()
         {
             // Start spite bactch to write to the screen.
-            ScreenManager.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             // Find the size of the game window
             int vpWidth = ScreenManager.GraphicsDevice.Viewport.Width;

@@ -45,6 +45,9 @@ namespace GhostArena3D
             Content.RootDirectory = "Content";
 
             graphics.PreferMultiSampling = true;
+            // MonoGame asks for 32 samples when it makes the window, more than GL drivers offer,
+            // so the window could not be made; 4 samples are widely offered.
+            graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
             graphics.PreferredBackBufferWidth = 1024;
             graphics.PreferredBackBufferHeight = 768;
             // With no vsync and no fixed timestep, Update and Draw run as often as they can, so

@@ -61,9 +61,9 @@ namespace GhostArena3D
                 _container = device.OpenContainer("Ghost Arena 3D");
 
                 // When no file exists, _scores stays null, and the table shows as empty.
-                if (File.Exists(_container.Path + "\\scores.xml"))
+                if (File.Exists(Path.Combine(_container.Path, "scores.xml")))
                 {
-                    FileStream stream = File.Open(_container.Path + "\\scores.xml", FileMode.OpenOrCreate);
+                    FileStream stream = File.Open(Path.Combine(_container.Path, "scores.xml"), FileMode.OpenOrCreate);
                     XmlSerializer xml = new XmlSerializer(typeof(List<HighScore>));
                     _scores = (List<HighScore>)xml.Deserialize(stream);
                     stream.Close();
@@ -83,7 +83,7 @@ namespace GhostArena3D
 
                 // FileMode.Create replaces any earlier file, so the whole list is written every
                 // time.
-                FileStream stream = File.Open(_container.Path + "\\scores.xml", FileMode.Create);
+                FileStream stream = File.Open(Path.Combine(_container.Path, "scores.xml"), FileMode.Create);
                 XmlSerializer xml = new XmlSerializer(typeof(List<HighScore>));
                 xml.Serialize(stream, _scores);
                 stream.Close();

@@ -56,15 +56,15 @@ namespace GhostArena3D
                                               Color.Black, 0, 0);
 
             Vector2 position;
-            Color color = new Color(0, 255, 0, TransitionAlpha);
-            ScreenManager.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Color color = new Color(0, 255, 0, (int)TransitionAlpha);
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             Vector2 titleSize = _titleFont.MeasureString("High Scores");
             // The title is centred horizontally, 5 pixels from the top.
             position = new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2 - titleSize.X / 2, 5);
             ScreenManager.SpriteBatch.DrawString(_titleFont, "High Scores", position, color);
 
-            color = new Color(255, 255, 255, TransitionAlpha);
+            color = new Color(255, 255, 255, (int)TransitionAlpha);
 
             position = new Vector2(50, 100);
 

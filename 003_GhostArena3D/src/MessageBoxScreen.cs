@@ -153,10 +153,10 @@ namespace GhostArena3D
                                                           (int)textSize.Y + vPad * 2);
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
             // Draw the background rectangle.
-            sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState );
+            sb.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             // The background is drawn before the text so the text stays on top in deferred mode.
             sb.Draw(gradientTexture, backgroundRectangle, color);
 
