@@ -52,6 +52,28 @@ namespace GhostArena3D
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
+            // While Left or Right is held on an action's entry it steps that action's control;
+            // letting go steps once more and clears the held flag.
+            KeyboardState keys = Keyboard.GetState();
+            if (IsActive && SelectedEntry < _actions.Count)
+            {
+                if (keys.IsKeyDown(Keys.Left))
+                    OnArrowDown(Keys.Left, SelectedEntry, gameTime);
+                else if (_leftArrowDown)
+                {
+                    OnArrowUp(Keys.Left, SelectedEntry);
+                    _leftArrowDown = false;
+                }
+
+                if (keys.IsKeyDown(Keys.Right))
+                    OnArrowDown(Keys.Right, SelectedEntry, gameTime);
+                else if (_rightArrowDown)
+                {
+                    OnArrowUp(Keys.Right, SelectedEntry);
+                    _rightArrowDown = false;
+                }
+            }
+
             int i = 0;
 
             for (i = 0; i < _actions.Count; ++i)
