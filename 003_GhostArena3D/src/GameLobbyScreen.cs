@@ -78,7 +78,7 @@ namespace GhostArena3D
 
             NetworkSession session = ArenaGame.NetworkSession;
 
-            if (session == null || session.IsDisposed || session.SessionState == NetworkSessionState.Ended)
+            if (session == null || session.SessionState == NetworkSessionState.Ended)
                 OnCancel();
             else if (session.SessionState == NetworkSessionState.Playing)
                 LoadingScreen.Load(ScreenManager, true, new GameplayScreen(difficulty, gameType));

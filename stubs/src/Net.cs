@@ -161,23 +161,6 @@ namespace Microsoft.Xna.Framework.Net
         public NetworkGamer Gamer { get; private set; }
     }
 
-    public class GamerLeftEventArgs : EventArgs
-    {
-        internal GamerLeftEventArgs(NetworkGamer gamer)
-        {
-            Gamer = gamer;
-        }
-
-        public NetworkGamer Gamer { get; private set; }
-    }
-
-    /// <summary>
-    /// Raised with SessionEnded; the stand-in's sessions end only when the host leaves.
-    /// </summary>
-    public class NetworkSessionEndedEventArgs : EventArgs
-    {
-    }
-
     /// <summary>
     /// A session found by NetworkSession.Find.
     /// </summary>

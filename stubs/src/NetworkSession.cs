@@ -35,13 +35,10 @@ namespace Microsoft.Xna.Framework.Net
         #region Properties and Events
 
         public event EventHandler<GamerJoinedEventArgs> GamerJoined;
-        public event EventHandler<GamerLeftEventArgs> GamerLeft;
-        public event EventHandler<NetworkSessionEndedEventArgs> SessionEnded;
 
         public bool AllowHostMigration { get; set; }
         public bool AllowJoinInProgress { get; set; }
         public bool IsHost { get; private set; }
-        public bool IsDisposed { get; private set; }
         public NetworkSessionState SessionState { get; private set; }
         public GamerCollection<LocalNetworkGamer> LocalGamers { get; private set; }
         public GamerCollection<NetworkGamer> RemoteGamers { get; private set; }
@@ -152,7 +149,7 @@ namespace Microsoft.Xna.Framework.Net
                     Drop(connection);
             }
 
-            while (events.Count > 0 && !IsDisposed)
+            while (events.Count > 0)
                 events.Dequeue()();
         }
 
@@ -192,24 +189,17 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         /// <summary>
-        /// Closes a connection; its gamer leaves, and a client whose host left sees the session end.
+        /// Closes a connection; its gamer leaves. A client whose host left, or a host whose game
+        /// was under way, sees the session end.
         /// </summary>
         void Drop(Connection connection)
         {
             connections.Remove(connection);
             connection.Socket.Close();
-            NetworkGamer gamer = connection.Gamer;
-            if (gamer != null)
-            {
-                remoteGamers.Remove(gamer);
-                allGamers.Remove(gamer);
-                events.Enqueue(delegate { if (GamerLeft != null) GamerLeft(this, new GamerLeftEventArgs(gamer)); });
-            }
-            if (!IsHost)
-            {
+            remoteGamers.Remove(connection.Gamer);
+            allGamers.Remove(connection.Gamer);
+            if (connection.Gamer != null && (!IsHost || SessionState == NetworkSessionState.Playing))
                 SessionState = NetworkSessionState.Ended;
-                events.Enqueue(delegate { if (SessionEnded != null) SessionEnded(this, new NetworkSessionEndedEventArgs()); });
-            }
         }
 
         void AddGamer(NetworkGamer gamer)
@@ -267,7 +257,6 @@ namespace Microsoft.Xna.Framework.Net
         /// </summary>
         public void Dispose()
         {
-            IsDisposed = true;
             if (listener != null)
                 listener.Stop();
             foreach (Connection connection in connections)
