@@ -46,6 +46,14 @@ namespace Tests
             Assert.Equal(new[] { new Vector3(1, 2, 3), new Vector3(4, 5, 6) }, data.Data);
         }
 
+        [Fact]
+        public void ProcessorReadsSpacedCommasLineBreaksAndDecimalPointsInAnyCulture()
+        {
+            AnimationCompiledData data = ContentRoundTrip.InCulture("de-DE", () => new AnimationPathProcessor().Process("1.5, 2, 3\n4, 5, 6\n", null));
+
+            Assert.Equal(new[] { new Vector3(1.5f, 2, 3), new Vector3(4, 5, 6) }, data.Data);
+        }
+
         [Theory]
         [InlineData("1,2,3")]
         [InlineData("1,2")]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -40,6 +41,23 @@ namespace Tests
             using (FileStream stream = File.Create(Path.Combine(dir, "asset.xnb")))
                 new ContentCompiler().Compile(stream, compiledData, TargetPlatform.DesktopGL, GraphicsProfile.Reach, false, dir, dir);
             return new ContentManager(new GameServiceContainer(), dir).Load<T>("asset");
+        }
+
+        /// <summary>
+        /// Runs a step under the named culture, as on a machine set to it.
+        /// </summary>
+        public static T InCulture<T>(string culture, Func<T> step)
+        {
+            CultureInfo current = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                return step();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = current;
+            }
         }
 
         static string NewFolder()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
@@ -162,6 +163,25 @@ namespace Tests
             Vector3 behind = Vector3.Transform(-Vector3.UnitZ, ghost.OrientationToTarget(new Vector3(2, 0, 10)));
             Assert.True(Vector3.Distance(Vector3.UnitX, side) < 1e-4f);
             Assert.True(Vector3.Distance(Vector3.UnitZ, behind) < 1e-4f);
+
+            // Normalized, (3,0,3) dotted with itself rounds just past one.
+            Ghost facing = new Ghost(Vector3.Zero, Vector3.Normalize(new Vector3(3, 0, 3)), 15);
+            Assert.Equal(Matrix.Identity, facing.OrientationToTarget(new Vector3(3, 0, 3)));
+        }
+
+        [Fact]
+        public void Job5_AShotThroughANewGhostKillsItAndScores()
+        {
+            GameplayScreen screen = new GameplayScreen(0, GameType.SINGLE_PLAYER);
+            Ghost ghost = new Ghost(new Vector3(0, 0, 50), -Vector3.UnitZ, 15);
+            typeof(GameplayScreen).GetField("ghostEnemies", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, new List<Ghost> { ghost });
+            typeof(GameplayScreen).GetField("pointsPerGhost", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, 10);
+            Player player = new Player();
+
+            screen.ShootAtGhost(player, new Ray(Vector3.Zero, Vector3.UnitZ));
+
+            Assert.Equal(10, player.Score);
+            Assert.False(ghost.Alive);
         }
 
         [Fact]

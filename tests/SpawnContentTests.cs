@@ -16,6 +16,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ProcessorReadsSpacedCommasLineBreaksAndDecimalPointsInAnyCulture()
+        {
+            GhostArena3DCompiledData data = ContentRoundTrip.InCulture("de-DE", () => new GhostArena3DProcessor().Process("0.5, 75, -450\r\n450 75 -450", null));
+
+            Assert.Equal(new[] { new Vector3(0.5f, 75, -450), new Vector3(450, 75, -450) }, data.Data);
+        }
+
+        [Fact]
         public void ProcessorRejectsInputWithNoWholePoint()
         {
             Exception e = Assert.Throws<Exception>(() => new GhostArena3DProcessor().Process("1,2", null));

@@ -87,8 +87,8 @@ namespace AnimationPath
                             GraphicsDevice.Viewport.AspectRatio, .1f, 10000f);
                     effect.EnableDefaultLighting();
                     effect.PreferPerPixelLighting = true;
-                    mesh.Draw();
                 }
+                mesh.Draw();
             }
 
             base.Draw(gameTime);

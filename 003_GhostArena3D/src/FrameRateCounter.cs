@@ -41,12 +41,13 @@ namespace GhostArena3D
 
         protected override void UnloadContent()
         {
+            _sb.Dispose();
             _content.Unload();
         }
 
         public override void Update(GameTime gameTime)
         {
-            _elapsedTime += gameTime.ElapsedGameTime.Milliseconds;
+            _elapsedTime += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             if (_elapsedTime >= 1000)
             {

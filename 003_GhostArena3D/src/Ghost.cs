@@ -64,8 +64,8 @@ namespace GhostArena3D
 
         public bool Alive
         {
-            get { return isDead; }
-            set { isDead = value; }
+            get { return !isDead; }
+            set { isDead = !value; }
         }
 
         public BoundingSphere CollisionSphere
@@ -102,10 +102,11 @@ namespace GhostArena3D
         {
 
             // Rotation is about the cross product of facing and target direction; direction should
-            // be unit length for Acos to give the angle.
+            // be unit length for Acos to give the angle. The dot product is clamped, since rounding
+            // can take it just past one for parallel vectors.
             Vector3 TargetDirection = Vector3.Normalize(target - position);
             Vector3 axis = Vector3.Cross(direction, TargetDirection);
-            double angle = Math.Acos(Vector3.Dot(direction, TargetDirection));
+            double angle = Math.Acos(MathHelper.Clamp(Vector3.Dot(direction, TargetDirection), -1f, 1f));
             // Parallel or opposite vectors give a zero cross product, so Y is used as the axis,
             // which for opposite vectors means a half turn about Y.
             if(axis == Vector3.Zero)

@@ -1,5 +1,6 @@
 #region Using Statements
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.IO;
@@ -80,10 +81,10 @@ namespace AnimationPathContent
     {
         public override AnimationCompiledData Process(string input, ContentProcessorContext context)
         {
-            char[] delimiterChars = { ',', ' ' };
-            // Consecutive delimiters, or a line break without a comma or space, yield empty or
-            // combined tokens, which shifts the count and makes the conversion below fail.
-            string[] animationPath = input.Split(delimiterChars);
+            char[] delimiterChars = { ',', ' ', '\r', '\n' };
+            // Line breaks separate numbers too, and the empty tokens between consecutive delimiters
+            // are dropped, so "1, 2, 3" and one point per line read as well as "1,2,3 4,5,6".
+            string[] animationPath = input.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
 
             // Integer division drops one or two trailing tokens without any error.
             int listLength     = animationPath.Length / 3;
@@ -100,10 +101,10 @@ namespace AnimationPathContent
             Vector3[] tempAnimationPath = new Vector3[listLength];
             for (int i = 0; i < listLength; i++)
             {
-                // Convert.ToSingle uses the current culture, so a decimal separator other than the
-                // culture's will fail or misparse. The operands are evaluated left to right,
-                // giving X, Y, Z in file order.
-                tempAnimationPath[i] = new Vector3(Convert.ToSingle(animationPath[animationPathIndex++]), Convert.ToSingle(animationPath[animationPathIndex++]), Convert.ToSingle(animationPath[animationPathIndex++]));
+                // Numbers are read with the invariant culture, so the decimal separator is always
+                // a point, whatever the building machine's culture. The operands are evaluated left
+                // to right, giving X, Y, Z in file order.
+                tempAnimationPath[i] = new Vector3(Convert.ToSingle(animationPath[animationPathIndex++], CultureInfo.InvariantCulture), Convert.ToSingle(animationPath[animationPathIndex++], CultureInfo.InvariantCulture), Convert.ToSingle(animationPath[animationPathIndex++], CultureInfo.InvariantCulture));
             }
             return new AnimationCompiledData(tempAnimationPath);
         }

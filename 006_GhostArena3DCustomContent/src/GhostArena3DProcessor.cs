@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -14,10 +15,10 @@ namespace GhostArena3DCustomContent
     {
         public override GhostArena3DCompiledData Process(string input, ContentProcessorContext context)
         {
-            char[] delimit = { ',', ' ' };
-            // Adjacent delimiters or a trailing newline leave empty or unparsable pieces, which
-            // shift the count or make Convert.ToSingle throw.
-            string[] components = input.Split(delimit);
+            char[] delimit = { ',', ' ', '\r', '\n' };
+            // Line breaks separate numbers too, and the empty pieces between adjacent delimiters are
+            // dropped, so they do not shift the count or make Convert.ToSingle throw.
+            string[] components = input.Split(delimit, StringSplitOptions.RemoveEmptyEntries);
 
             // Leftover numbers that do not fill a whole point are dropped: seven numbers give two
             // spawns.
@@ -28,9 +29,9 @@ namespace GhostArena3DCustomContent
             Vector3[] spawns = new Vector3[count];
 
             for (int i = 0; i < count; i++)
-                spawns[i] = new Vector3(Convert.ToSingle(components[index++]),
-                                        Convert.ToSingle(components[index++]),
-                                        Convert.ToSingle(components[index++]));
+                spawns[i] = new Vector3(Convert.ToSingle(components[index++], CultureInfo.InvariantCulture),
+                                        Convert.ToSingle(components[index++], CultureInfo.InvariantCulture),
+                                        Convert.ToSingle(components[index++], CultureInfo.InvariantCulture));
 
             return new GhostArena3DCompiledData(spawns);
         }

@@ -121,8 +121,8 @@ namespace CustomContent
                     // effect type would throw here.
                     effect.EnableDefaultLighting();
                     effect.PreferPerPixelLighting = true;
-                    mesh.Draw();
                 }
+                mesh.Draw();
             }
             base.Draw(gameTime);
         }
